@@ -46,8 +46,6 @@ public class _activator : MonoBehaviour {
 			Me.GetComponent<_Player>().FireBulletSpawn = BulletSpawns[IsWeapon];
 			Me.GetComponent<_Player>().FireSound = FireSounds[IsWeapon];
 			Me.GetComponent<_Player>().MaxDamage = IsPower;
-			// SkinHealth is added twice, here and after the loops below. For example, a skin value
-			// of 20 raises health by 40.
 			Me.GetComponent<_Health>().Health +=IsHealth;
 			for (int i = 0; i < Skins.Length; i++)
 			{
@@ -68,7 +66,6 @@ public class _activator : MonoBehaviour {
 					Weapons[i].SetActive(true);
 				}
 			}
-		Me.GetComponent<_Health>().Health +=SkinHealth[IsSkin];
 		}
 	}
 
