@@ -52,64 +52,109 @@ public class Bomb : MonoBehaviour {
         {
             OnDead();
         }
-        // Once Choose reaches 2, any answer other than ConclusionTest sets Dead.
-        if(Choose >= 2)
+        // Once Choose reaches the number of digits of ConclusionTest, any answer other than
+        // ConclusionTest sets Dead, and the right one defuses the bomb.
+        if(Choose >= ConclusionTest.ToString().Length)
         {
             if(ConclusionPlayer != ConclusionTest)
             {
                 Dead = true;
             }
+            else if(!Dead)
+            {
+                Interface.SetActive(false);
+                Destroy(gameObject);
+            }
         }
     }
+    // TimeBah seconds after Dead the player's health is 0 and the bomb is gone.
     void OnDead()
     {
-
+        TimeBah -= Time.deltaTime;
+        if(TimeBah <= 0)
+        {
+            Player.GetComponent<_Health>().Health = 0;
+            Destroy(gameObject);
+        }
     }
+    // The Interface asks the sum while TimeToDead counts down on TextTime; at 0 the bomb is Dead.
     void OnIsDetonating()
     {
-
+        Interface.SetActive(true);
+        Interface.GetComponent<TextMesh>().text = Nam1 + " + " + Nam2 + " * " + Nam3;
+        if(TimeToDead > 0)
+        {
+            TimeToDead -= Time.deltaTime;
+            if(TimeToDead <= 0)
+            {
+                TimeToDead = 0;
+                Dead = true;
+            }
+        }
+        TextTime.GetComponent<TextMesh>().text = string.Empty + Mathf.Round(TimeToDead);
     }
+    // Each keypad press puts its digit at the end of ConclusionPlayer.
     void ClickNams()
     {
         if(B1.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 1;
+            Choose++;
+            B1.GetComponent<_Button>().IsActive = false;
         }
         if(B2.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 2;
+            Choose++;
+            B2.GetComponent<_Button>().IsActive = false;
         }
         if(B3.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 3;
+            Choose++;
+            B3.GetComponent<_Button>().IsActive = false;
         }
         if(B4.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 4;
+            Choose++;
+            B4.GetComponent<_Button>().IsActive = false;
         }
         if(B5.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 5;
+            Choose++;
+            B5.GetComponent<_Button>().IsActive = false;
         }
         if(B6.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 6;
+            Choose++;
+            B6.GetComponent<_Button>().IsActive = false;
         }
         if(B7.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 7;
+            Choose++;
+            B7.GetComponent<_Button>().IsActive = false;
         }
         if(B8.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 8;
+            Choose++;
+            B8.GetComponent<_Button>().IsActive = false;
         }
         if(B9.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 9;
+            Choose++;
+            B9.GetComponent<_Button>().IsActive = false;
         }
         if(B0.GetComponent<_Button>().IsActive)
         {
-
+            ConclusionPlayer = ConclusionPlayer * 10 + 0;
+            Choose++;
+            B0.GetComponent<_Button>().IsActive = false;
         }
     }
 
