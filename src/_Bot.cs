@@ -61,11 +61,11 @@ public class _Bot : MonoBehaviour
             transform.GetComponent<_Health>().Health = Player.GetComponent<_Health>().Health;
         }
         MazzleFlash.SetActive(false);
+        StartCoroutine(ChoiseEnemyStatus());
     }
 
 	void Update ()
     {
-        StartCoroutine(ChoiseEnemyStatus());
         // Movement is a fixed step per frame, not scaled by deltaTime, so SpeedRun is forced to 0
         // while the game is paused.
         if(Time.timeScale == 0)
