@@ -40,6 +40,7 @@ namespace UnityEngine
             objects.Clear();
             Quitting = false;
             LoadedScene = index;
+            Time.time = 0;
             if (!SceneBuilder(index))
                 Console.WriteLine($"No scene at build index {index}");
             foreach (var o in Scene)
