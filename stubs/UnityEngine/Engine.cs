@@ -50,11 +50,17 @@ namespace UnityEngine
         internal static void Awake(GameObject root)
         {
             foreach (var b in Behaviours(root))
-                if (!b.awoken && b.gameObject.activeInHierarchy)
-                {
-                    b.awoken = true;
-                    Call(b, "Awake");
-                }
+                if (b.gameObject.activeInHierarchy)
+                    Wake(b);
+        }
+
+        static void Wake(MonoBehaviour b)
+        {
+            if (!b.awoken)
+            {
+                b.awoken = true;
+                Call(b, "Awake");
+            }
         }
 
         static IEnumerable<MonoBehaviour> Behaviours(GameObject root) =>
@@ -88,11 +94,7 @@ namespace UnityEngine
             foreach (var b in live.Where(b => !b.started))
                 if (Runs(b))
                 {
-                    if (!b.awoken)
-                    {
-                        b.awoken = true;
-                        Call(b, "Awake");
-                    }
+                    Wake(b);
                     b.started = true;
                     if (Call(b, "Start") is System.Collections.IEnumerator routine)
                         b.StartCoroutine(routine);
@@ -173,6 +175,8 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value)
         {
+            if (Prefs.TryGetValue(key, out var saved) && saved == value)
+                return;
             Prefs[key] = value;
             Save();
         }
