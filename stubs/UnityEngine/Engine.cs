@@ -2,7 +2,6 @@
 // saved prefs, physics queries and the small components the scripts use.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -67,7 +66,7 @@ namespace UnityEngine
             root.components.OfType<MonoBehaviour>().Concat(root.transform.children.SelectMany(c => Behaviours(c.gameObject))).ToList();
 
         /// <summary>Calls a script's message by name, as Unity does; an exception is logged.</summary>
-        public static object Call(MonoBehaviour b, string message)
+        static object Call(MonoBehaviour b, string message)
         {
             var m = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             try

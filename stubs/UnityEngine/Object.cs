@@ -28,8 +28,8 @@ namespace UnityEngine
             foreach (var pair in map)
                 if (pair.Key is Component c && !(c is Transform))
                     for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
-                        foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                            if (t != typeof(MonoBehaviour))
+                        if (t != typeof(MonoBehaviour))
+                            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                                 f.SetValue(pair.Value, Remap(f.GetValue(c), map));
             copy.transform.position = position;
             copy.transform.rotation = rotation;
