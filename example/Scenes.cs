@@ -144,7 +144,7 @@ public static class Scenes
         var main = Obj("MainCamera", null, 0, 2, -6, "MainCamera");
         var gm = main.AddComponent<GameManager>();
         var view = main.AddComponent<Camera>();
-        main.AddComponent<AdGame>();
+        main.AddComponent<AdGame>().appKey = "example";
 
         var player = Obj("Player", null, tag: "Player");
         player.AddComponent<Animator>();

@@ -10,7 +10,7 @@ public class AdGame : MonoBehaviour
     {
         if(Advertisement.isSupported)
         {
-            Advertisement.Initialize("YOUR_GAME_ID", false);
+            Advertisement.Initialize(appKey, false);
         }
         else
         {

@@ -45,6 +45,7 @@ public class GameManager : MonoBehaviour {
     public bool Pause;
     public bool Loading;
     public bool AreYouGetMoney;
+    bool DeadPlayerStarted;
 
     public int IsLevel;
     public int LoadingLevel;
@@ -73,9 +74,10 @@ public class GameManager : MonoBehaviour {
         }
 
         // A deactivated player counts as dead. The game-over screen follows after a 1.4 second
-        // delay.
-        if(!Player.active)
+        // delay, from one coroutine started the first frame the player is inactive.
+        if(!Player.active && !DeadPlayerStarted)
         {
+            DeadPlayerStarted = true;
             StartCoroutine(DeadPlayer());
         }
 

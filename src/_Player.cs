@@ -288,7 +288,7 @@ public class _Player : MonoBehaviour {
 		if (ChoiseEnemy.GetComponent<_Button>().IsActive){
 			// Cycles NamLookTarget through 1..Enemyes.Length and then wraps to 0. Both 0 and 1
 			// select Enemyes[0].
-			if (NamLookTarget <= Enemyes.Length){
+			if (Enemyes.Length > 0){
 				NamLookTarget ++;
 				if (NamLookTarget > Enemyes.Length){
 					NamLookTarget =0;

@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -55,6 +56,14 @@ public class LevelTests : GameTest
         Assert.InRange(health.Health, 92, 93);
         Run("wait 10");
         Assert.Equal(100, health.Health);
+
+        // The list shrinks below the picked index, and the button still wraps round it.
+        Run("click Enemy", "click Enemy", "click Enemy");
+        var tank = Find("Tank");
+        Assert.Same(tank, Player.IsNowLookTarget);
+        tank.SetActive(false);
+        Run("wait 1", "click Enemy");
+        Assert.Same(Find("Enemy1"), Player.IsNowLookTarget);
     }
 
     [Fact]
@@ -132,6 +141,9 @@ public class LevelTests : GameTest
         Run("wait 0.5");
         Assert.NotNull(Find("GameOverInterface"));
         Assert.Equal(0, Time.timeScale);
+        var running = (System.Collections.ICollection)typeof(MonoBehaviour).GetField("coroutines", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Get<GameManager>("MainCamera"));
+        Run("wait 1");
+        Assert.Single(running);
         Run("click Restart");
         Assert.Equal(1, Engine.LoadedScene);
         Assert.NotNull(Find("Player"));

@@ -10,7 +10,7 @@ namespace UnityEngine.Advertisements
 
         public static bool isSupported => true;
 
-        public static void Initialize(string gameId, bool testMode) => initialized = true;
+        public static void Initialize(string gameId, bool testMode) => initialized = !string.IsNullOrEmpty(gameId);
 
         public static bool IsReady() => initialized;
 
