@@ -300,12 +300,12 @@ public class GameManager : MonoBehaviour {
     {
         for(int i = 0; i < Scenes.Length; i++)
         {
-            float Distanov = Vector3.Distance(Player.transform.position, Scenes[i].transform.position);
-            if(Distanov <= MaxViewRadius && !Scenes[i].active)
+            float distance = Vector3.Distance(Player.transform.position, Scenes[i].transform.position);
+            if(distance <= MaxViewRadius && !Scenes[i].active)
             {
                 Scenes[i].SetActive(true);
             }
-            if(Distanov > MaxViewRadius && Scenes[i].active)
+            if(distance > MaxViewRadius && Scenes[i].active)
             {
                 Scenes[i].SetActive(false);
             }

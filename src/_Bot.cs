@@ -146,9 +146,9 @@ public class _Bot : MonoBehaviour
                     TimeForFootSound = FootFoundTime;
                 }
             }
-            Vector3 dt = IsNowRunTarget.transform.position - transform.position;
-            Quaternion rot = Quaternion.LookRotation(dt);
-            transform.rotation = Quaternion.Lerp(transform.rotation, rot, 10 * Time.deltaTime);
+            Vector3 direction = IsNowRunTarget.transform.position - transform.position;
+            Quaternion rotation = Quaternion.LookRotation(direction);
+            transform.rotation = Quaternion.Lerp(transform.rotation, rotation, 10 * Time.deltaTime);
             transform.position += transform.forward * SpeedRun;
             IsSit = false;
             anim.SetBool("Sit Idle", false);
@@ -178,9 +178,9 @@ public class _Bot : MonoBehaviour
         {
             if(IsNowLookTarget != null)
             {
-                Vector3 dt = IsNowLookTarget.transform.position - transform.position;
-                Quaternion rot = Quaternion.LookRotation(dt);
-                transform.rotation = Quaternion.Lerp(transform.rotation, rot, 2 * Time.deltaTime);
+                Vector3 direction = IsNowLookTarget.transform.position - transform.position;
+                Quaternion rotation = Quaternion.LookRotation(direction);
+                transform.rotation = Quaternion.Lerp(transform.rotation, rotation, 2 * Time.deltaTime);
             }
             if (IsNowLookTarget != null && IsNowLookTarget.GetComponent<_Bot>() != null)
             {

@@ -56,7 +56,7 @@ public class _Player : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		InpunButton ();
+		InputButtons ();
 		// Fresh aim offset each frame in [-2, 2). It skews the bullet spawn aim, and only values
 		// inside (-0.5, 0.5) deal damage, so about a quarter of shots hit.
 		MaxHitRange = Random.Range (-2f,2f);
@@ -262,7 +262,7 @@ public class _Player : MonoBehaviour {
 		}
 	}
 
-	void InpunButton (){
+	void InputButtons (){
 
 		if (SitButton.GetComponent<_Button>().IsActive){
 			if (!CanRun){

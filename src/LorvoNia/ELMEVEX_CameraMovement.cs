@@ -7,7 +7,7 @@ namespace LorvoNia
     {
         [SerializeField]
         Vector3 targePosition;
-        Vector3 startPostion;
+        Vector3 startPosition;
         [SerializeField]
         float duration = 25f;
 
@@ -17,11 +17,11 @@ namespace LorvoNia
         /// </summary>
         private IEnumerator Start()
         {
-            startPostion = transform.position;
+            startPosition = transform.position;
             while (true)
             {
-                yield return StartCoroutine(MoveCamera(startPostion, targePosition));
-                yield return StartCoroutine(MoveCamera(targePosition, startPostion));
+                yield return StartCoroutine(MoveCamera(startPosition, targePosition));
+                yield return StartCoroutine(MoveCamera(targePosition, startPosition));
             }
         }
 
