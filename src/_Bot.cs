@@ -142,7 +142,7 @@ public class _Bot : MonoBehaviour
                 // SoundsFoot needs two entries.
                 if (TimeForFootSound <= 0)
                 {
-                    Instantiate(SoundsFoot[Random.Range(0, 2)], new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+                    Instantiate(SoundsFoot[Random.Range(0, 2)], transform.position, transform.rotation);
                     TimeForFootSound = FootFoundTime;
                 }
             }
@@ -167,7 +167,7 @@ public class _Bot : MonoBehaviour
             {
                 NamRunTarget++;
             }
-            if(DistToRunTarget <= 0.5f && IsNowRunTarget.gameObject.tag == "StopPoint")
+            if(DistToRunTarget <= 0.5f && IsNowRunTarget.tag == "StopPoint")
             {
                 CanRun = false;
             }
@@ -304,9 +304,9 @@ public class _Bot : MonoBehaviour
     {
         if (IsEnemy == false)
         {
-            if (GameObject.FindGameObjectWithTag("" + LookForTagBot))
+            if (GameObject.FindGameObjectWithTag(LookForTagBot))
             {
-                Enemyes = GameObject.FindGameObjectsWithTag("" + LookForTagBot);
+                Enemyes = GameObject.FindGameObjectsWithTag(LookForTagBot);
                 IsNowLookTarget = Enemyes[Random.Range(0, Enemyes.Length)];
             }
         }

@@ -150,10 +150,10 @@ public class _Player : MonoBehaviour {
 			if (DistToRunTarget <= 0.5f && NamRunTarget < RunTargets.Length-1){
 				NamRunTarget ++;
 			}
-			if (DistToRunTarget <= 0.5f && IsNowRunTarget.gameObject.tag == "StopPoint"){
+			if (DistToRunTarget <= 0.5f && IsNowRunTarget.tag == "StopPoint"){
 				CanRun = false;
 			}
-			if (DistToRunTarget <= 0.5f && IsNowRunTarget.gameObject.tag == "EndPoint"){
+			if (DistToRunTarget <= 0.5f && IsNowRunTarget.tag == "EndPoint"){
 				CanRun = false;
 				PlayerCamera.GetComponent<GameManager>().PlayerWin = true;
 			}
